@@ -1,0 +1,14 @@
+using System.Net.NetworkInformation;
+using System;
+using Nornevik.Util.Logger;
+
+namespace Nornevik.IXRIRA.ProVpn.Client.Engine
+{
+    /// <summary>
+    /// Raises an event when network availability or configuration changes.
+    /// </summary>
+    public interface INetworkStatus
+    {
+        event EventHandler<NetworkStatusChangedEventArgs> NetworkStatusChanged;
+    }
+}

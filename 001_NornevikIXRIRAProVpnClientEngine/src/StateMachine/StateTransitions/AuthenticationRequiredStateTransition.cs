@@ -1,0 +1,16 @@
+using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.Args;
+using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States;
+
+namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.StateTransitions
+{
+    /// <summary>
+    /// Typed transition into AuthenticationRequiredState; the args decide whether the form scrolls
+    /// to its first error.
+    /// </summary>
+    internal class AuthenticationRequiredStateTransition : StateMachineStateTransition<AuthenticationRequiredState, AuthenticationRequiredStateArgs>
+    {
+        public AuthenticationRequiredStateTransition(AuthenticationRequiredStateArgs args)
+            : base(args)
+        { }
+    }
+}

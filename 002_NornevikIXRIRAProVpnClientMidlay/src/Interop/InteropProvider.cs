@@ -1,0 +1,52 @@
+using Nornevik.IXRIRA.ProVpn.Client.VpnClient.Interop;
+using Nornevik.Util;
+using Nornevik.Util.Logging;
+
+namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
+{
+    /// <summary>
+    /// Holds the four native bridge interfaces. The constructor requires every one of them to be
+    /// non-null.
+    /// </summary>
+    public class InteropProvider : IInteropProvider
+    {
+        private readonly IInteropGet _nativeGet;
+        private readonly IInteropSendEvent _nativeSendEvent;
+        private readonly IInteropSendMessage _nativeSendMessage;
+        private readonly IInteropSendState _nativeSendState;
+
+        #region Constructors
+
+        /// <summary>
+        /// Each argument is checked on its own, so the exception names the first null argument in
+        /// parameter order.
+        /// </summary>
+        public InteropProvider(
+            IInteropGet nativeGet,
+            IInteropSendEvent nativeSendEvent,
+            IInteropSendMessage nativeSendMessage,
+            IInteropSendState nativeSendState)
+        {
+            if (nativeGet == null) throw Error.ArgumentNull(nameof(nativeGet));
+            if (nativeSendEvent == null) throw Error.ArgumentNull(nameof(nativeSendEvent));
+            if (nativeSendMessage == null) throw Error.ArgumentNull(nameof(nativeSendMessage));
+            if (nativeSendState == null) throw Error.ArgumentNull(nameof(nativeSendState));
+
+            _nativeGet = nativeGet;
+            _nativeSendEvent = nativeSendEvent;
+            _nativeSendMessage = nativeSendMessage;
+            _nativeSendState = nativeSendState;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The lower-case property names match IInteropProvider and must stay as they are to
+        /// implement it.
+        /// </summary>
+        public IInteropGet nativeGet { get { return _nativeGet; } }
+        public IInteropSendEvent nativeSendEvent { get { return _nativeSendEvent; } }
+        public IInteropSendMessage nativeSendMessage { get { return _nativeSendMessage; } }
+        public IInteropSendState nativeSendState { get { return _nativeSendState; } }
+    }
+}

@@ -32,6 +32,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
         /// </summary>
         public const string URL_IPINFO_CITY = HTTPS + DOMAIN_TO_BE_REPLACED + "/json/";
         public const string URL_BILLING = HTTPS + DOMAIN_TO_BE_REPLACED + "/vpncontrol/accounts/info28";
+        public const string URL_AUTHENTICATE = HTTPS + DOMAIN_TO_BE_REPLACED + "/vpncontrol/accounts/authenticate";
+        public const string URL_STATIC_DATA = HTTPS + DOMAIN_TO_BE_REPLACED + "/clientapi/json-gz/static";
 
         public const string URL_HELP_KBASE = "http://forum.vpnservice.example";
         public const string URL_HELP_FORUM = "http://www.vpnservice.example/irc/";

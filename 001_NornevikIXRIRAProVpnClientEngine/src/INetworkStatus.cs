@@ -1,6 +1,5 @@
 using System.Net.NetworkInformation;
 using System;
-using Nornevik.Util.Logger;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine
 {

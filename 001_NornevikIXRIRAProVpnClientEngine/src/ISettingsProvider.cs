@@ -1,7 +1,5 @@
 using System.Security;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.Entities;
-using Nornevik.Util.Cache;
-using Nornevik.Util.Logger;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine
 {

@@ -1,3 +1,4 @@
+using System;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.Services;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine;
@@ -8,7 +9,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
     /// Supplies the engine's dependencies, so the concrete implementations can be swapped, for
     /// example in tests.
     /// </summary>
-    internal interface IVpnClientEngineDependencyFactory
+    internal interface IVpnClientEngineDependencyFactory : IDisposable
     {
         IUserProfileService UserProfileServiceGet();
 

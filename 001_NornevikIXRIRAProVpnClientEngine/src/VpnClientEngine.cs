@@ -118,10 +118,11 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
         }
 
         /// <summary>
-        /// Terminates the client engine.
+        /// Terminates the client engine and releases what it created, which stops its timers.
         /// </summary>
         public void Terminate()
         {
+            _vpnClientEngineDependencyFactory.Dispose();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Microsoft.Practices.Unity.InterceptionExtension;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.Managers;
@@ -135,6 +136,14 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
             return _unityContainer.Resolve<StateMachine.IStateMachine>();
         }
 
+        /// <summary>
+        /// Disposing the container disposes the singletons it owns, which stops their timers.
+        /// </summary>
+        public void Dispose()
+        {
+            _unityContainer.Dispose();
+        }
+
         private void RegisterTypes(IUnityContainer unityContainer)
         {
             unityContainer.RegisterType<IServerSelectorStrategyFactory, ServerSelectorStrategyFactory>(new ContainerControlledLifetimeManager());
@@ -142,10 +151,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
             // This registration has no lifetime manager, so each resolve returns a new timer, and
             // each consumer gets its own interval and start/stop state.
             unityContainer.RegisterType<IDispatchTimer, DispatchTimer>();
-            // The concrete type and both interfaces map to StateMachine.StateMachine with a
-            // container-controlled lifetime; the intent is for IStateMachine and
-            // IStateTransitionNotifierProvider to share one machine, so a change to any of these
-            // three lines can split it into separate instances.
+            // The concrete type is registered as a singleton and both interfaces map to it, so
+            // IStateMachine and IStateTransitionNotifierProvider share one machine.
             unityContainer.RegisterType<StateMachine.StateMachine>(new ContainerControlledLifetimeManager());
             unityContainer.RegisterType<IStateTransitionNotifierProvider, StateMachine.StateMachine>(new ContainerControlledLifetimeManager());
             // The state factory is handed the container itself, so states are resolved with the
@@ -190,9 +197,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
 
         private void RegisterManagers(IUnityContainer unityContainer)
         {
-            // DiagnosticsManager is registered under two interfaces, each with its own
-            // container-controlled lifetime, so IIpInfoProvider and IDiagnosticsManager may
-            // resolve to two separate instances.
+            // The concrete DiagnosticsManager is a singleton that both of its interfaces map to, so
+            // IIpInfoProvider and IDiagnosticsManager resolve to the same instance.
+            unityContainer.RegisterType<DiagnosticsManager>(new ContainerControlledLifetimeManager());
             unityContainer.RegisterType<IIpInfoProvider, DiagnosticsManager>(new ContainerControlledLifetimeManager());
             unityContainer.RegisterType<IUserProfileManager, UserProfileManager>(new ContainerControlledLifetimeManager());
             unityContainer.RegisterType<IVpnClientManager, VpnClientManager>(new ContainerControlledLifetimeManager());

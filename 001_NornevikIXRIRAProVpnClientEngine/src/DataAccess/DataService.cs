@@ -7,13 +7,11 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess
 	using System.Threading.Tasks;
 	using System.Timers;
 	using Entities;
-	using EventArgs;
 	using JetBrains.Annotations;
 	using Nornevik.Ixrira.Vpn.Client.Messages;
 	using Nornevik.Util;
 	using Nornevik.Util.Time;
 	using Util;
-	using Util.Tasks;
 
 	/// <summary>
 	/// Static data is lazy-loaded with some cache timeout.

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.Entities;
-using Nornevik.Util.Cache;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
 {

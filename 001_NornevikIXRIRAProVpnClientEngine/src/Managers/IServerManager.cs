@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Nornevik.Util.Cache;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
 {

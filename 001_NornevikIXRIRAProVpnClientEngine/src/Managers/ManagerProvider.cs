@@ -1,6 +1,6 @@
 #region Using Directives
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics;
 using Nornevik.Util;

@@ -15,6 +15,7 @@ using Nornevik.Util;
 using Nornevik.Util.ExceptionHandling;
 using Nornevik.Util.Geo;
 using ServerInfo = Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Entities.ServerInfo;
+using IpInfo = Nornevik.IXRIRA.ProVpn.Client.Engine.Entities.IpInfo;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
 {

@@ -338,9 +338,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
                     _lastKnownPassword,
                     attemptIntervals);
 
-                // Only a returned non-active status raises AuthenticateFailed. Failed attempts go
+                // Only a returned status other than Success raises AuthenticateFailed. Failed attempts go
                 // to the catch instead.
-                if (userProfileInfo.Status != UserAccountStatus.Active)
+                if (userProfileInfo.Status != UserAccountStatus.Success)
                 {
                     OnAuthenticateFailed(new AuthenticateTimerEventArgs(userProfileInfo.Status));
                 }

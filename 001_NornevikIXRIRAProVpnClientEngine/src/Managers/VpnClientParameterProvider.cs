@@ -4,7 +4,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess;
-using Nornevik.IXRIRA.ProVpn.Client.Engine.Utilities;
 using Nornevik.Util;
 using Nornevik.Util.Cryptography;
 

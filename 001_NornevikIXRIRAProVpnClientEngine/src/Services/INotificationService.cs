@@ -1,6 +1,5 @@
 using System;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.Entities;
-using Nornevik.IXRIRA.ProVpn.Client.Engine.LoadBalancer;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Services
 {

@@ -7,18 +7,18 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Configuration
 	public static class DataAccessDomainExtensions
 	{
 		/// <summary>
-		/// Both selects the domain in either state.
+		/// Any selects the domain in either state.
 		/// </summary>
 		public static IEnumerable<DataAccessDomain> Connected(this IEnumerable<DataAccessDomain> items)
 		{
 			Validator.AssertNotNull(items, nameof(items));
-			return items.Where(item => item.AppState == AppState.Both || item.AppState == AppState.Connected);
+			return items.Where(item => item.AppState == AppState.Any || item.AppState == AppState.Connected);
 		}
 
 		public static IEnumerable<DataAccessDomain> Disconnected(this IEnumerable<DataAccessDomain> items)
 		{
 			Validator.AssertNotNull(items, nameof(items));
-			return items.Where(item => item.AppState == AppState.Both || item.AppState == AppState.Disconnected);
+			return items.Where(item => item.AppState == AppState.Any || item.AppState == AppState.Disconnected);
 		}
 	}
 }

@@ -1,8 +1,6 @@
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Entities
 {
 	using System.Runtime.Serialization;
-	using Nornevik.IXRIRA.ProVpn.Client.Engine.Util;
-	using global::Util.Net;
 	using Util;
 
 	/// <summary>

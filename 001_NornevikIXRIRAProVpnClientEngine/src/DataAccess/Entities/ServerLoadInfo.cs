@@ -1,7 +1,6 @@
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Entities
 {
 	using System.Runtime.Serialization;
-	using Nornevik.IXRIRA.ProVpn.Client.Engine.Util;
 	using Util;
 
 	/// <summary>

@@ -3,7 +3,6 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Entities
 	using System.Collections.Generic;
 	using System.Runtime.Serialization;
 	using JetBrains.Annotations;
-	using global::Util.Socket;
 	using Util;
 
 	/// <summary>

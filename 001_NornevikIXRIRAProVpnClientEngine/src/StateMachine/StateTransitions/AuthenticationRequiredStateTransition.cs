@@ -4,8 +4,8 @@ using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States;
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.StateTransitions
 {
     /// <summary>
-    /// Typed transition into AuthenticationRequiredState; the args decide whether the form scrolls
-    /// to its first error.
+    /// Typed transition into AuthenticationRequiredState; the args decide whether auto-login is
+    /// suppressed there.
     /// </summary>
     internal class AuthenticationRequiredStateTransition : StateMachineStateTransition<AuthenticationRequiredState, AuthenticationRequiredStateArgs>
     {

@@ -118,7 +118,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
                 }
             }
 
-            return stateTransition ?? new AuthenticationRequiredStateTransition(new AuthenticationRequiredStateArgs(scrollToFirstError: true));
+            return stateTransition ?? new AuthenticationRequiredStateTransition(new AuthenticationRequiredStateArgs(isAutoLoginSuppressed: true));
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
                 else if (accountStatus == UserAccountStatus.InvalidCredentials
                     || accountStatus == UserAccountStatus.AccountDisabled)
                 {
-                    stateTransition = new AuthenticationRequiredStateTransition(new AuthenticationRequiredStateArgs(scrollToFirstError: true));
+                    stateTransition = new AuthenticationRequiredStateTransition(new AuthenticationRequiredStateArgs(isAutoLoginSuppressed: true));
                 }
             }
 
@@ -148,7 +148,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
 
         /// <summary>
         /// The expiry notice needs billing data; if the billing call fails, the code goes straight
-        /// to the form and scrolls to the error.
+        /// to the form with auto-login suppressed.
         /// </summary>
         private async Task<StateMachineStateTransition> ExpiredCaseBillingInfoResultTransitionGet(string username, SecureString password)
         {
@@ -158,12 +158,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
                 var messageId = MessageIdGet(ManagerProvider.UserProfileManager.UserProfileInfo!.Status);
                 return new NotifyingStateTransition(new NotifyingStateArgs(
                     new AuthenticationRequiredStateTransition(
-                        new AuthenticationRequiredStateArgs(scrollToFirstError: false)
+                        new AuthenticationRequiredStateArgs(isAutoLoginSuppressed: false)
                     )
                     , messageId: messageId));
             }
 
-            return new AuthenticationRequiredStateTransition(new AuthenticationRequiredStateArgs(scrollToFirstError: true));
+            return new AuthenticationRequiredStateTransition(new AuthenticationRequiredStateArgs(isAutoLoginSuppressed: true));
         }
        
         /// <summary>

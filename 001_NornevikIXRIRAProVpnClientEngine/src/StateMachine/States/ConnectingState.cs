@@ -80,7 +80,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
                 MessageService.Log(authFailedException);
                 _messageService.ConnectingStateErrorShow(authFailedException.MessageId);
 
-                stateTransition = new DisconnectingStateTransition(new DisconnectingStateArgs(authFailedException.IsRecoverable ? DisconnectReason.VPNDisconnectRecoverable : DisconnectReason.VPNDisconnectNotRecoverable));
+                stateTransition = new DisconnectingStateTransition(new DisconnectingStateArgs(authFailedException.IsRecoverable ? DisconnectReason.ConnectingFailed_Recoverable : DisconnectReason.ConnectingFailed_Nonrecoverable));
             }
             catch (OperationCanceledException)
             {

@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Nornevik.Util;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Entities;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.Managers;
+using Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.Args;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.Events;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.StateTransitions;
@@ -71,7 +72,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
 
             StateMachineStateTransition stateMachineStateTransition;
 
-            if (@event.SelectionMode == SelectionMode.Automatic)
+            if (@event.SelectionMode == SelectionMode.None)
             {
                 stateMachineStateTransition = new ConnectingStateTransition(new ConnectingStateArgs());
             }

@@ -72,7 +72,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
             return isSuccess
                 ? _userProfileManager.BillingInfo != null &&
                  _userProfileManager.BillingInfo.NotificationType !=
-                  DataAccess.Entities.NotificationType.None
+                  DataAccess.Entities.BillingNotificationType.None
                     ? (StateMachineStateTransition)new NotifyingStateTransition(new NotifyingStateArgs(new DisconnectedStateTransition(new DisconnectedStateArgs())))
                     : new DisconnectedStateTransition(new DisconnectedStateArgs(DisconnectReason.Undefined))
                 : new LoadingFailedStateTransition(loadingFailedArgs);

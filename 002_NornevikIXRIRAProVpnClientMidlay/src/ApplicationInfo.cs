@@ -70,7 +70,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
         /// </summary>
         public Product Product
         {
-            get { return Product.ProVpn; }
+            get { return Product.Ixrira; }
         }
     }
 }

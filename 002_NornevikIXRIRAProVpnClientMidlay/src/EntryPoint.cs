@@ -109,7 +109,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
                             applicationInfo,
                             environmentInfo,
                             networkStatus,
-                            new TestFactory(),
+                            new ServerDiagnostics.TestFactory(),
                             options);
                     }).Result;
             // Blocking on Result rethrows a constructor failure wrapped in an AggregateException.

@@ -66,7 +66,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
         public Platform Platform
         {
             // The platform is fixed regardless of the reported architecture or version.
-            get { return Platform.Osx; }
+            get { return Platform.Osx64; }
         }
     }
 }

@@ -115,7 +115,15 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess
             using (var stream = new GZipStream(await response.Content.ReadAsStreamAsync(), CompressionMode.Decompress))
             using (var reader = new StreamReader(stream))
             {
-                return reader.ReadToEnd();
+                try
+                {
+                    return reader.ReadToEnd();
+                }
+                catch (IOException exception) when (!(exception is InvalidDataException))
+                {
+                    // The body is already buffered, so a read failure here means corrupt data.
+                    throw new InvalidDataException(exception.Message, exception);
+                }
             }
         }
 

@@ -1,4 +1,3 @@
-using Nornevik.IXRIRA.ProVpn.Client.VpnClient.Interop;
 using Nornevik.Util;
 using Nornevik.Util.Logging;
 

@@ -1,5 +1,7 @@
 using Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Entities;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.Entities;
+using IpInfo = Nornevik.IXRIRA.ProVpn.Client.Engine.Entities.IpInfo;
+using UpdateInfo = Nornevik.IXRIRA.ProVpn.Client.Engine.Entities.UpdateInfo;
 using Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop;
 using Nornevik.IXRIRA.ProVpn.Client.Util;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Nornevik.IXRIRA.ProVpn.Client.VpnClient;
-using Nornevik.IXRIRA.ProVpn.Client.VpnClient.Interop;
 using Nornevik.Ixrira.Vpn.Client.Messages;
 using Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop;
 using Nornevik.Util.Logging;

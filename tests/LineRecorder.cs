@@ -17,9 +17,15 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
             get { lock (_lines) return _lines.ToArray(); }
         }
 
+        /// <summary>
+        /// Raised on the thread that delivers each line, before anything else happens there.
+        /// </summary>
+        public event Action<string> LineAdded;
+
         protected void Add(string line)
         {
             lock (_lines) _lines.Add(line);
+            LineAdded?.Invoke(line);
         }
 
         /// <summary>

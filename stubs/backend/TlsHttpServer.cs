@@ -57,6 +57,8 @@ namespace StandInBackend
             _certificate = new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "backend.pfx"), "");
             _handler = handler;
             _listener = new TcpListener(IPAddress.Loopback, port);
+            // A restart takes the same port again while closed connections still linger on it.
+            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _listener.Start();
             Task.Run(AcceptAsync);
         }

@@ -64,7 +64,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
             catch (OperationCanceledException exception)
             {
                 MessageService.Log("ENG.SM.000006", "Loading", exception.Message);
-                loadingFailedArgs = new LoadingFailedStateArgs("ENG.SM.000006");
+                loadingFailedArgs = new LoadingFailedStateArgs("ENG.DA.100006");
             }
 
             // Pending billing notifications go through NotifyingState, which then continues to

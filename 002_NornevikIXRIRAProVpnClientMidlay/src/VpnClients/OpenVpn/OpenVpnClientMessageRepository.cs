@@ -73,12 +73,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
 		// ===========================================================
 		public MessageContent MessageContentGet(string id, params object[] args)
 		{
-			// An unknown id throws KeyNotFoundException.
-			MessageContent messageContent = MessageContents[id];
+			// An unknown id gives null, so the message manager can look further.
+			MessageContents.TryGetValue(id, out MessageContent messageContent);
 
 			// With arguments, the text becomes a format string and a new copy is made, leaving the
 			// cached entry alone.
-			if (args.Any())
+			if (messageContent != null && args.Any())
 			{
 				// Create new format object from message content with filled args.
 				messageContent = new MessageContent(title: messageContent.Title, text: string.Format(messageContent.Text, args), information: messageContent.Information, helpUri: messageContent.HelpUri);
@@ -89,8 +89,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
 
 		public LogEntry LogEntryGet(string id)
 		{
-			// An unknown id throws KeyNotFoundException.
-			return MessageLogs[id];
+			// An unknown id gives null, so the message manager can look further.
+			MessageLogs.TryGetValue(id, out LogEntry logEntry);
+			return logEntry;
 		}
 
 		// ===========================================================

@@ -220,5 +220,45 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
             _interop.WaitFor("state AuthenticationRequired entered", _interop.WaitFor("event EngineClearedUsername", disconnected));
             Assert.Null(_settings.Username);
         }
+
+        [Fact]
+        public void ServersCanBeChosenAndMadeFavourites()
+        {
+            _entryPoint.Initialize();
+            Assert.Null(_entryPoint.SelectedServer());
+
+            var start = Login("bob", "bob-secret", "Loading");
+            _interop.WaitFor("state Disconnected entered", start);
+            // The city nearest to the client is selected by default; nothing is preferred before a connect.
+            Assert.Equal("Germany, Frankfurt am Main", _entryPoint.SelectedServer().Id);
+            Assert.Null(_entryPoint.ServerPreferred());
+
+            start = _interop.Lines.Length;
+            _entryPoint.ToggleFavourite("United Kingdom");
+            _interop.WaitFor("event FavouriteServersChanged [United Kingdom]", start);
+            Assert.Equal(new[] { "United Kingdom" }, _entryPoint.ServerFavourites().Select(x => x.Id));
+            Assert.Equal(new[] { "United Kingdom" }, _settings.ServerFavoritesServerIds);
+            _entryPoint.ToggleFavourite("United Kingdom");
+            _interop.WaitFor("event FavouriteServersChanged []", start);
+            Assert.Empty(_settings.ServerFavoritesServerIds);
+
+            _entryPoint.SelectedServer("USA, New York, New York");
+            _interop.WaitFor("event SelectedServerChanged USA, New York, New York", start);
+            Assert.Equal("USA, New York, New York", _entryPoint.SelectedServer().Id);
+            Assert.Equal("USA, New York, New York", _settings.ServerSelectedId);
+        }
+
+        [Fact]
+        public void NetworkLossClearsTheOriginalIpInfoAndItsReturnRefreshesIt()
+        {
+            _entryPoint.Initialize();
+            var start = Login("bob", "bob-secret", "Loading");
+            start = _interop.WaitFor("state Disconnected entered", start);
+
+            _entryPoint.NetworkStatusChanged(false);
+            start = _interop.WaitFor("event OriginalIpInfoChanged null", start);
+            _entryPoint.NetworkStatusChanged(true);
+            _interop.WaitFor("event OriginalIpInfoChanged ip=127.0.0.1 country=Germany", start);
+        }
     }
 }

@@ -291,7 +291,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             // one-thread scheduler is then waited on from its own thread, which may only complete
             // if that scheduler runs the nested task inline.
             return MidlayerTaskFactory.StartNew(
-                () => _clientEngine.ServerService.ServerGet(_clientEngine.ServerService.ServerSelectedId)).Result;
+                () => _clientEngine.ServerService.ServerSelectedId == null
+                    ? null
+                    : _clientEngine.ServerService.ServerGet(_clientEngine.ServerService.ServerSelectedId)).Result;
         }
 
         /// <summary>

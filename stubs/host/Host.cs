@@ -2,8 +2,9 @@
 // had. It does the app's part and no more: it builds SettingsProvider, VpnClientEngineOptions and
 // EntryPoint through the public constructor, answers the NativeGet calls, prints one line for every
 // event, state, message and log call it receives, and runs one typed command per EntryPoint job.
-// It makes no tunnel: on Connect it reports ConnectionInitiated then Connected from another thread,
-// after every Disconnect it reports Disconnected, and "report" sends any other condition by hand.
+// It makes no tunnel: on Connect it reports ConnectionInitiated then Connected from another thread
+// (in manual mode it reports nothing), after every Disconnect it reports Disconnected, and "report"
+// sends any other condition by hand.
 // The C launcher (launcher.c) registers the internal calls and forwards them to the classes below.
 using System;
 using System.IO;
@@ -95,6 +96,7 @@ namespace StandInHost
                 case "favourite": entryPoint.ToggleFavourite(argument); break;
                 case "connect": entryPoint.VpnConnect((SelectionMode)Enum.Parse(typeof(SelectionMode), argument, true)); break;
                 case "disconnect": entryPoint.VpnDisconnect(); break;
+                case "manual": NativeSendVpn.Manual = argument != "off"; break;
                 case "report":
                     var condition = argument.Split(new[] { ' ' }, 2);
                     NativeSendVpn.Report((VpnClientCondition)Enum.Parse(typeof(VpnClientCondition), condition[0], true), condition.ElementAtOrDefault(1));
@@ -103,7 +105,7 @@ namespace StandInHost
                     Print("commands: init, login USER PASSWORD [auto], retry-auth, cancel-auth, retry-loading, cancel-loading, " +
                           "logout, finish-notifying [banner], network on|off, countries, cities, favourites, preferred, selected, " +
                           "select ID, favourite ID, connect None|Privacy|Location|AntiCensorship, disconnect, " +
-                          "report CONDITION [REASON], terminate, quit");
+                          "manual [on|off], report CONDITION [REASON], terminate, quit");
                     break;
             }
         }
@@ -269,16 +271,21 @@ namespace StandInHost
     {
         private static IVpnClientProcessInterop _client;
 
+        internal static bool Manual;
+
         internal static void Connect(IVpnClientProcessInterop client, IVpnEndPoint endpoint, string protocol, string configuration)
         {
             _client = client;
             Program.Print($"vpn Connect ip={endpoint.IpAddress} tcp={endpoint.PortTcp} udp={endpoint.PortUdp} protocol={protocol} " +
                           $"user={client.Username} password={new string('*', client.Password.Length)} configuration={configuration.Split('\n').Length} lines");
-            Task.Run(() =>
+            if (!Manual)
             {
-                Report(VpnClientCondition.ConnectionInitiated, null);
-                Report(VpnClientCondition.Connected, null);
-            });
+                Task.Run(() =>
+                {
+                    Report(VpnClientCondition.ConnectionInitiated, null);
+                    Report(VpnClientCondition.Connected, null);
+                });
+            }
         }
 
         internal static void CancelConnecting() => Program.Print("vpn CancelConnecting");

@@ -17,8 +17,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
         private Dictionary<string, object> _parameters;
         private VpnState _vpnState;
         /// <summary>
-        /// Set once a ConnectionInitiated condition arrives; it picks the error code when the
-        /// process drops while still connecting. Nothing in this class ever clears it.
+        /// Set once a ConnectionInitiated condition arrives during a connect attempt; it picks the
+        /// error code when the process drops while still connecting.
         /// </summary>
         private bool _hasInitiatedPeerConnection;
 
@@ -132,6 +132,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             }
 
             _vpnState = VpnState.Connecting;
+            _hasInitiatedPeerConnection = false;
             // Kept so that Username and Password can be read later. The dictionary must also hold
             // "transportProtocol" and "configuration" strings, or the casts and lookups below
             // throw.

@@ -33,7 +33,7 @@ namespace StandInBackend
         public Backend()
         {
             var directory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
-            JToken Read(string name) => JToken.Parse(File.ReadAllText(Path.Combine(directory, name)));
+            JToken Read(string name) => JToken.Parse(File.ReadAllText(Path.Combine(directory, name)), new JsonLoadSettings { CommentHandling = CommentHandling.Ignore });
             _users = (JArray)Read("users.json");
             _staticData = (JObject)Read("static.json");
             _ipTable = (JObject)Read("iptable.json");

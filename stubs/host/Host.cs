@@ -19,6 +19,7 @@ using Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics;
 using Nornevik.IXRIRA.ProVpn.Client.Midlayer;
 using Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients;
 using Nornevik.IXRIRA.ProVpn.Client.VpnClient;
+using Nornevik.Util.Cryptography;
 using Nornevik.Util.Logging;
 using IpInfo = Nornevik.IXRIRA.ProVpn.Client.Engine.Entities.IpInfo;
 using UpdateInfo = Nornevik.IXRIRA.ProVpn.Client.Engine.Entities.UpdateInfo;
@@ -150,18 +151,10 @@ namespace StandInHost
 
         private static void SettingsSave(SettingsProvider settings)
         {
-            string password = null;
-            if (settings.Password != null)
-            {
-                var pointer = Marshal.SecureStringToGlobalAllocUnicode(settings.Password);
-                password = Marshal.PtrToStringUni(pointer);
-                Marshal.ZeroFreeGlobalAllocUnicode(pointer);
-            }
-
             File.WriteAllLines(SettingsPath, new[]
             {
                 "Username=" + settings.Username,
-                "Password=" + password,
+                "Password=" + settings.Password.ToUnsecureString(),
                 "AutoLoginEnabled=" + settings.AutoLoginEnabled,
                 "ServerSelectedId=" + settings.ServerSelectedId,
                 "ServerFavoritesServerIds=" + string.Join("|", settings.ServerFavoritesServerIds ?? new string[0]),

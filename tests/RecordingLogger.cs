@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Nornevik.Util.Logging;
 using Xunit;
 
@@ -24,12 +23,6 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
         public void DiagnosticsLog(Severity severity, string category, string message, string messageId = null)
         {
             Log(severity, category, message, messageId);
-        }
-
-        public bool Has(string category, string messageId)
-        {
-            lock (Entries)
-                return Entries.Any(x => x.Category == category && x.MessageId == messageId);
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients;
+using Nornevik.IXRIRA.ProVpn.Client.VpnClient;
 using Nornevik.Ixrira.Vpn.Client.Messages;
 using Nornevik.Util.Logging;
 using Xunit;
@@ -20,10 +22,24 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
         private class Repository : IMessageRepository
         {
             public MessageContent MessageContentGet(string id, params object[] args) =>
-                id == "TST.REPO.000001" ? new MessageContent("Repo title", "Repo text", null, null) : null;
+                id == "TST.REPO.000001" ? new MessageContent("Repo title", args.Length > 0 ? string.Format("Repo text {0}", args) : "Repo text", null, null) : null;
 
             public LogEntry LogEntryGet(string id) =>
                 id == "TST.REPO.000001" ? new LogEntry("000001", "Repo log {0}", Severity.Warn, "TST.REPO") : null;
+        }
+
+        /// <summary>
+        /// A second VPN client type beside OpenVPN, which brings the repository above.
+        /// </summary>
+        private class Factory : VpnClientFactoryBase, IDispatcherFacade, ILoggerFacade
+        {
+            public override string Id => "test";
+            public override string DisplayName => "Test";
+            protected override VpnClient.VpnClient CreatePerform(IDispatcherFacade dispatcherFacade, ILoggerFacade loggerFacade) => null;
+            protected override IMessageRepository MessageRepositoryGet() => new Repository();
+            public void Invoke(Action action) { }
+            public void Invoke(Action<object> action, object args) { }
+            public void Log(string message) { }
         }
 
         [Fact]
@@ -58,11 +74,15 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
             Assert.Throws<MessageContentIsNotRegisteredException>(() => MessageService.MessageContentGet("ENG.SM.000006"));
             Assert.Throws<MessageIdIsNotFoundException>(() => MessageService.Log("TST.NONE.000001"));
 
-            MessageService.MessageRepositoryRegister(new Repository());
+            // Each client type registers its repository when it first creates a client.
+            var factory = new Factory();
+            new VpnClientFactoryDiscoverer().Discover()[0].Create(factory, factory);
+            factory.Create(factory, factory);
             var logger = new RecordingLogger();
             LoggerService.LoggerSet(logger);
 
             Assert.Equal("Repo title", MessageService.MessageContentGet("TST.REPO.000001").Title);
+            Assert.Equal("Repo text 7", MessageService.MessageContentGet("TST.REPO.000001", 7).Text);
             MessageService.Log("TST.REPO.000001", 7);
             Assert.Contains((Severity.Warn, "TST.REPO", "Repo log 7", "000001"), logger.Entries);
         }

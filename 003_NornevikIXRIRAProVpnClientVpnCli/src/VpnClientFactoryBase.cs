@@ -11,10 +11,10 @@ namespace Nornevik.IXRIRA.ProVpn.Client.VpnClient
     public abstract class VpnClientFactoryBase : IVpnClientFactory
     {
         /// <summary>
-        /// Static and shared by every factory type, so only the first factory to call Create
-        /// registers its repository; the flag is not synchronized.
+        /// Kept by each factory, so every factory registers its repository on its first Create;
+        /// the flag is not synchronized.
         /// </summary>
-        internal static bool IsMessageRepositoryRegistered;
+        internal bool IsMessageRepositoryRegistered;
 
         public abstract string Id { get; }
         public abstract string DisplayName { get; }
@@ -44,8 +44,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.VpnClient
             if (IsMessageRepositoryRegistered) return;
 
             IMessageRepository messageRepository = MessageRepositoryGet();
-            // A null repository is skipped, yet the flag is still set, so no later factory
-            // registers either.
+            // A null repository is skipped, yet the flag is still set, so no later Create of this
+            // factory tries again.
             if (messageRepository != null)
                 MessageService.MessageRepositoryRegister(messageRepository);
 

@@ -104,7 +104,7 @@ namespace Nornevik.Ixrira.Vpn.Client.Messages
 				// Stops at the first repository that returns content, so earlier registrations
 				// shadow later ones for the same code.
 				messageContent = this._messageRepositories
-					.Select(r => r.MessageContentGet(id))
+					.Select(r => r.MessageContentGet(id, args))
 					.FirstOrDefault(item => item != null);
 
 				if (messageContent == null)

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Tests
@@ -123,11 +124,15 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
         {
             using (var host = LoggedIn())
             {
-                var start = Connect(host, "AntiCensorship", "127.0.0.21");
-                start = host.WaitFor("state Connected entered", start);
+                // The drop comes in the second connection; the first was ended by the user.
+                var start = host.WaitFor("state Connected entered", Connect(host, "AntiCensorship", "127.0.0.21"));
+                host.Send("disconnect");
+                host.WaitFor("state Disconnected entered", start);
+                start = Connect(host, "AntiCensorship", "127.0.0.21");
+                var drop = host.WaitFor("state Connected entered", start);
                 host.Send("report Disconnected");
-                host.WaitFor("message ConnectedStateError action=Default title=Connection lost", start);
-                start = host.WaitFor("state Disconnected entered", start);
+                host.WaitFor("message ConnectedStateError action=Default title=Connection lost", drop);
+                start = host.WaitFor("state Disconnected entered", drop);
 
                 start = Connect(host, "Location", "127.0.0.11");
                 start = host.WaitFor("state Connected entered", start);
@@ -137,6 +142,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
 
                 host.Send("logout");
                 host.WaitFor("state AuthenticationRequired entered", host.WaitFor("event EngineClearedPassword", host.WaitFor("vpn Disconnect", start)));
+                // Only the client of the dropped connection heard of the drop.
+                Assert.Single(host.Lines.Skip(drop), line => line.EndsWith("OpenVpnClient => VpnClient::ConnectionInterrupted."));
             }
         }
     }

@@ -609,8 +609,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             while (ex.InnerException != null)
                 ex = ex.InnerException;
 
-            // The engine is terminated before the interface hears of the error.
-            Terminate();
+            // A created engine is terminated before the interface hears of the error.
+            if (_clientEngine != null)
+                Terminate();
 
             _nativeSendEvent.EngineUnhandledException(ex.Message, ex.StackTrace);
         }

@@ -50,6 +50,11 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.ServerDiagnostics
         /// </summary>
         private const int OffsetSpreadMilliseconds = 300;
 
+        /// <summary>
+        /// One generator for every start delay of this test, so delays drawn together differ.
+        /// </summary>
+        private readonly Random _random = new Random();
+
         #endregion
 
         public PingTest(PingTestOptions options)
@@ -127,8 +132,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.ServerDiagnostics
 
         private TimeSpan StartTaskDelayNext()
         {
-            var random = new Random();
-            var milliseconds = random.Next(0, OffsetSpreadMilliseconds);
+            var milliseconds = _random.Next(0, OffsetSpreadMilliseconds);
             return TimeSpan.FromMilliseconds(milliseconds);
         }
 

@@ -40,7 +40,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
         // ===========================================================
         protected override void OnDispose(bool disposing)
         {
-            // Safe to call twice; only the first call releases the cancellation registration.
+            // Safe to call twice; only the first call releases the cancellation registration and
+            // the handlers on the shared process manager.
             if (_isDisposed)
             {
                 return;
@@ -49,6 +50,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             if (disposing)
             {
                 _cancellationTokenRegistration.Dispose();
+                _processManager.VpnLog -= VpnLogHandler;
+                _processManager.ConnectionInterrupted -= ConnectionInterruptedHandler;
             }
 
             _isDisposed = true;
@@ -115,11 +118,13 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             // Initiate disconnect.
             _processManager.InitiateDisconnect();
 
-            // Log forwarding stops only when disconnect finishes, whatever the result.
+            // Log forwarding and the interruption watch stop only when disconnect finishes,
+            // whatever the result.
             return _disconnectTaskCompletionSource.Task.ContinueWith(t =>
             {
 	            _processManager.DisconnectingCompleted -= DisconnectingCompletedHandler;
                 _processManager.VpnLog -= VpnLogHandler;
+                _processManager.ConnectionInterrupted -= ConnectionInterruptedHandler;
                 return t;
             })
                 .Unwrap();

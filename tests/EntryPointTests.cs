@@ -258,7 +258,15 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
             _entryPoint.NetworkStatusChanged(false);
             start = _interop.WaitFor("event OriginalIpInfoChanged null", start);
             _entryPoint.NetworkStatusChanged(true);
-            _interop.WaitFor("event OriginalIpInfoChanged ip=127.0.0.1 country=Germany", start);
+            start = _interop.WaitFor("event OriginalIpInfoChanged ip=127.0.0.1 country=Germany", start);
+
+            // A loss while the IP info is still being fetched leaves it unknown.
+            _entryPoint.NetworkStatusChanged(false);
+            start = _interop.WaitFor("event OriginalIpInfoChanged null", start);
+            _entryPoint.NetworkStatusChanged(true);
+            _entryPoint.NetworkStatusChanged(false);
+            var fetched = _interop.WaitFor(" ENG.DIAG ", start);
+            Assert.DoesNotContain("ENG.DIAG 000002", _interop.Lines[fetched]);
         }
     }
 }

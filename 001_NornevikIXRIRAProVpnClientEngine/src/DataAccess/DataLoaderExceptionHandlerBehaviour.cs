@@ -60,31 +60,34 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess
         public bool WillExecute => true;
 
         /// <summary>
-        /// Builds one wrapper delegate per task type and caches it; the dictionary is not locked,
-        /// so concurrent first calls for a type can race on Add.
+        /// Builds one wrapper delegate per task type and caches it; the dictionary is locked, so
+        /// concurrent first calls for a type build it once.
         /// </summary>
         private Func<Task, Task> GetWrapperCreator(Type taskType)
         {
-            if (!_wrapperCreators.ContainsKey(taskType))
+            lock (_wrapperCreators)
             {
-                Func<Task, Task> ret;
-                if (taskType.IsGenericType && taskType.GetGenericTypeDefinition() == typeof(Task<>))
-                { // typed task with result
-                    string methodName = nameof(GenericTaskWrapperCreate);
-                    // Task<T> needs a wrapper typed as Task<T> so callers keep the result type;
-                    // reflection closes the generic method over T.
-                    var methodInfo = GetType().GetMethod(methodName, BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(new[] { taskType.GenericTypeArguments[0] });
-                    ret = (Func<Task, Task>)methodInfo.CreateDelegate(typeof(Func<Task, Task>), this);
-                }
-                else
-                { // simple task
-                    ret = task => TaskWrapperCreate(task);
+                if (!_wrapperCreators.ContainsKey(taskType))
+                {
+                    Func<Task, Task> ret;
+                    if (taskType.IsGenericType && taskType.GetGenericTypeDefinition() == typeof(Task<>))
+                    { // typed task with result
+                        string methodName = nameof(GenericTaskWrapperCreate);
+                        // Task<T> needs a wrapper typed as Task<T> so callers keep the result type;
+                        // reflection closes the generic method over T.
+                        var methodInfo = GetType().GetMethod(methodName, BindingFlags.NonPublic | BindingFlags.Instance).MakeGenericMethod(new[] { taskType.GenericTypeArguments[0] });
+                        ret = (Func<Task, Task>)methodInfo.CreateDelegate(typeof(Func<Task, Task>), this);
+                    }
+                    else
+                    { // simple task
+                        ret = task => TaskWrapperCreate(task);
+                    }
+
+                    _wrapperCreators.Add(taskType, ret);
                 }
 
-                _wrapperCreators.Add(taskType, ret);
+                return _wrapperCreators[taskType];
             }
-
-            return _wrapperCreators[taskType];
         }
 
         private Task GenericTaskWrapperCreate<T>(Task task)

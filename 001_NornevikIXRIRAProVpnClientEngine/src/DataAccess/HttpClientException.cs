@@ -30,6 +30,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess
         }
 
         protected HttpClientException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
         {
         }
         #endregion

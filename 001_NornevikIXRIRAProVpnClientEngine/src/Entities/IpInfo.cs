@@ -55,7 +55,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Entities
         }
 
         /// <summary>
-        /// The country code is lower-cased using the current culture. A null code throws here.
+        /// The country code is lower-cased using the invariant culture. A null code throws here.
         /// </summary>
         internal static IpInfo FromIpInfo(DataAccess.Entities.IpInfo ipInfo)
         {
@@ -65,7 +65,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Entities
             }
 
             return new IpInfo(
-                ipInfo.CountryCode.ToLower(),
+                ipInfo.CountryCode.ToLowerInvariant(),
                 ipInfo.CountryName,
                 ipInfo.City,
                 ipInfo.IpAddress,

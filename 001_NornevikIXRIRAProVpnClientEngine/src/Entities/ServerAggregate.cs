@@ -64,11 +64,11 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Entities
             // generate regular verses shorthand 'Saint' aliases
             if (Name.Contains(SaintShorthand))
             {
-                yield return SaintLonghand;
+                yield return Name.Replace(SaintShorthand, SaintLonghand);
             }
             else if (SaintRegex.IsMatch(Name))
             {
-                yield return SaintShorthand;
+                yield return SaintRegex.Replace(Name, SaintShorthand);
             }
         }
     }

@@ -25,6 +25,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
 		private readonly INetworkStatus _networkStatus;
 		private IpInfo _ipInfoOriginal;
 		private IpInfo _ipInfoVpn;
+		private CancellationTokenSource _networkAvailableCancellationTokenSource = new CancellationTokenSource();
 
 		#endregion
 
@@ -230,16 +231,19 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
 
 		/// <summary>
 		/// This is an async void handler, but IpInfoOriginalFetchTryAsync swallows its own errors.
-		/// Losing the network clears the original IP at once rather than keeping a stale one.
+		/// Losing the network cancels a fetch still running and clears the original IP at once
+		/// rather than keeping a stale one.
 		/// </summary>
 		private async void NetworkStatus_OnNetworkChanged(object sender, NetworkStatusChangedEventArgs args)
 		{
 			if (args.IsAvailable)
 			{
-				await IpInfoOriginalFetchTryAsync(CancellationToken.None);
+				_networkAvailableCancellationTokenSource = new CancellationTokenSource();
+				await IpInfoOriginalFetchTryAsync(_networkAvailableCancellationTokenSource.Token);
 			}
 			else
 			{
+				_networkAvailableCancellationTokenSource.Cancel();
 				IpInfoOriginalClear();
 			}
 		}

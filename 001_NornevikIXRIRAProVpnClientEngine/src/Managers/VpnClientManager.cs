@@ -138,8 +138,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
 
             var selectedProtocolFactory = VpnClientFactories[VpnClientSelectedId];
 
-            // Any previous client is replaced without being disconnected or disposed. Only the
-            // latest one is ever torn down.
+            // Any previous client is disconnected and disposed before it is replaced.
+            if (_vpnClient != null)
+            {
+                await DisconnectAsync();
+            }
+
             _vpnClient = selectedProtocolFactory.Create(_dispatcherFacade, _loggerFacade);
             _vpnClient.ConnectionInterrupted += (sender, args) =>
             {

@@ -21,10 +21,10 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Managers
 		public VpnClientManagerException(string message, Exception innerException) : base(message, innerException) {}
 
 		/// <summary>
-		/// Does not pass info and context to the base constructor, so a deserialized instance loses
-		/// its message and inner exception.
+		/// Passes info and context to the base constructor, so a deserialized instance keeps its
+		/// message and inner exception.
 		/// </summary>
-		protected VpnClientManagerException(SerializationInfo info, StreamingContext context) {}
+		protected VpnClientManagerException(SerializationInfo info, StreamingContext context) : base(info, context) {}
 		#endregion
 
 	}

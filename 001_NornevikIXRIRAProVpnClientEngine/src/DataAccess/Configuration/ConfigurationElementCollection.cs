@@ -8,8 +8,8 @@ using Nornevik.Util.Time;
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Configuration
 {
 	/// <summary>
-	/// Configuration collection typed by element; elements are also tracked in a list so they can
-	/// be enumerated as T.
+	/// Configuration collection typed by element; created elements are also tracked in a list,
+	/// which gives their keys, while enumeration yields the collection's own elements as T.
 	/// </summary>
 	public class ConfigurationElementCollection<T> : ConfigurationElementCollection, System.Collections.Generic.IEnumerable<T> where T : ConfigurationElement, new()
 	{
@@ -37,7 +37,10 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess.Configuration
 
 		public new System.Collections.Generic.IEnumerator<T> GetEnumerator()
 		{
-			return _elements.GetEnumerator();
+			for (var i = 0; i < Count; i++)
+			{
+				yield return (T)BaseGet(i);
+			}
 		}
 
 		#endregion

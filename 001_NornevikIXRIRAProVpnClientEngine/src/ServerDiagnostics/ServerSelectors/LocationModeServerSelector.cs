@@ -68,13 +68,16 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.ServerSelectors
                         async (Server server) =>
                         {
                             TaskResult<PingTestResult> pingTestResult = await PingTestTry(pingTest, server, cancellationToken);
-                            if (pingTestResult.IsSuccess)
+                            lock (results)
                             {
-                                results.Add(server, pingTestResult.Result);
-                            }
-                            else
-                            {
-                                exceptions.Add(pingTestResult.Exception);
+                                if (pingTestResult.IsSuccess)
+                                {
+                                    results.Add(server, pingTestResult.Result);
+                                }
+                                else
+                                {
+                                    exceptions.Add(pingTestResult.Exception);
+                                }
                             }
                         })
                 );

@@ -74,20 +74,23 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.ServerSelectors
             var pingTestOptions = new PingTestOptions(5, TimeSpan.FromSeconds(1), null);
             using (var pingTest = TestFactory.PingTestCreate(pingTestOptions))
             {
-                // The lambdas run concurrently and add to a plain Dictionary and List; any change
-                // here must keep in mind that these collections are not synchronized.
+                // The lambdas run concurrently, so they add to the Dictionary and List only under
+                // the lock.
                 await Task.WhenAll(
                     testServers.Select(
                         async server =>
                         {
                             TaskResult<PingTestResult> pingTestTaskResult = await PingTestTry(pingTest, server, cancellationToken);
-                            if (pingTestTaskResult.IsSuccess)
+                            lock (results)
                             {
-                                results.Add(server, pingTestTaskResult.Result);
-                            }
-                            else
-                            {
-                                exceptions.Add(pingTestTaskResult.Exception);
+                                if (pingTestTaskResult.IsSuccess)
+                                {
+                                    results.Add(server, pingTestTaskResult.Result);
+                                }
+                                else
+                                {
+                                    exceptions.Add(pingTestTaskResult.Exception);
+                                }
                             }
                         }));
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.DataAccess;
@@ -114,7 +115,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.Test
 
 		private static Uri UploadUriCreate(IPAddress serverIpAddress)
 		{
-			var uriString = $"http://{serverIpAddress.ToString()}/upload/";
+			var host = serverIpAddress.AddressFamily == AddressFamily.InterNetworkV6 ? $"[{serverIpAddress}]" : serverIpAddress.ToString();
+			var uriString = $"http://{host}/upload/";
 			return new Uri(uriString);
 		}
 

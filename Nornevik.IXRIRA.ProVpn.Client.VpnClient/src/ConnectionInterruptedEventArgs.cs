@@ -10,7 +10,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.VpnClient
     public class ConnectionInterruptedEventArgs : EventArgs
     {
         /// <summary>
-        /// If this connection interruption indicates the end of the connection.
+        /// Whether the related client will try to reconnect; false when the connection has ended.
         /// </summary>
         public bool IsRecoverable { get; }
 
@@ -20,8 +20,6 @@ namespace Nornevik.IXRIRA.ProVpn.Client.VpnClient
         /// <param name="isRecoverable">Whether the related client will try to reconnect.</param>
         public ConnectionInterruptedEventArgs(bool isRecoverable)
         {
-            // True when the client will try to reconnect, false when the connection has ended; the
-            // summary on the property says the opposite.
             IsRecoverable = isRecoverable;
         }
     }

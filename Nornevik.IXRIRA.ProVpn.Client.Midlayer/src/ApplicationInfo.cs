@@ -36,7 +36,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
         /// </summary>
         public string CompanyName
         {
-            get { return "Nornevik"; }
+            get { return Constants.CompanyName; }
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using Nornevik.IXRIRA.ProVpn.Client.Engine;
 using Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop;
+using Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn;
 using Nornevik.Util.Logging;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
@@ -84,7 +85,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             switch (messageId)
             {
                 // This id maps to a restart action; every other id falls back to the default.
-                case "VPN.OVPN.100003": // VpnClient: OpenVpn; Configuration System messages.
+                case MessageIds.ConfigurationError:
                     messageAction = MessageAction.Restart;
                     break;
 
@@ -150,7 +151,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
 		{
 			// Every hop is traced under one category, so a single filter follows a message through
 			// the bridge.
-			LoggerService.Trace("MID.ENTRYP", message);
+			LoggerService.Trace(Constants.LogCategory.EntryPoint, message);
 		}
 	}
 }

@@ -157,7 +157,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
         /// </summary>
         public void Initialize()
         {
-            LoggerService.Info("MID.ENTRYP", "Initializing engine.", "535001");
+            LoggerService.Info(Constants.LogCategory.EntryPoint, "Initializing engine.", Constants.LogId.EntryPoint.InitializingEngine);
 
             // Every public call queues work onto the one midlayer thread and blocks until it
             // finishes, so engine calls never overlap.
@@ -179,7 +179,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
         /// </summary>
         public void Terminate()
         {
-            LoggerService.Info("MID.ENTRYP", "Terminating engine.", "535002");
+            LoggerService.Info(Constants.LogCategory.EntryPoint, "Terminating engine.", Constants.LogId.EntryPoint.TerminatingEngine);
 
             // Terminate is also called from the crash hook, which can run on any thread; if the
             // midlayer thread itself is the one failing, this Wait may never return.
@@ -424,36 +424,36 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             MidlayerTaskFactory.StartNew(
                 () =>
                     {
-                        LoggerService.Debug("MID.ENTRYP", "Native => Midlayer::ConnectCancel/Disconnect");
+                        LoggerService.Debug(Constants.LogCategory.EntryPoint, "Native => Midlayer::ConnectCancel/Disconnect");
 
                         // The branch is picked from flags kept by the transitions manager; if none
                         // is set, the request is logged and dropped.
                         if (_transitionEventsManager.IsConnectingState)
                         {
-                            LoggerService.Debug("MID.ENTRYP", "Midlayer => Engine::ConnectCancel");
+                            LoggerService.Debug(Constants.LogCategory.EntryPoint, "Midlayer => Engine::ConnectCancel");
                             _clientEngine.VpnClientService.ConnectCancelAsync();
 
-                            LoggerService.Debug("MID.ENTRYP", "Midlayer => Native::StateCancelling");
+                            LoggerService.Debug(Constants.LogCategory.EntryPoint, "Midlayer => Native::StateCancelling");
                             // The engine has no cancelling state of its own, so the interface is
                             // told directly right after cancellation is requested.
                             _transitionEventsManager.TransitToPseudoCancellingState();
                         }
                         else if (_transitionEventsManager.IsServerSelectingState)
                         {
-                            LoggerService.Debug("MID.ENTRYP", "Midlayer => Engine::ConnectCancel");
+                            LoggerService.Debug(Constants.LogCategory.EntryPoint, "Midlayer => Engine::ConnectCancel");
                             // No pseudo-cancelling state is sent while selecting a server; only
                             // connecting shows it.
                             _clientEngine.VpnClientService.ConnectCancelAsync();
                         }
                         else if (_transitionEventsManager.IsConnectedState)
                         {
-                            LoggerService.Debug("MID.ENTRYP", "Midlayer => Engine::Disconnect");
+                            LoggerService.Debug(Constants.LogCategory.EntryPoint, "Midlayer => Engine::Disconnect");
                             _clientEngine.VpnClientService.DisconnectAsync();
                         }
                         else
                         {
                             LoggerService.Info(
-                                "MID.ENTRYP", "Attempt to cancel or disconnect VPN connection in an unsupported state ignored.", "535030");
+                                Constants.LogCategory.EntryPoint, "Attempt to cancel or disconnect VPN connection in an unsupported state ignored.", Constants.LogId.EntryPoint.DisconnectInvalidState);
                         }
                     }).Wait();
         }
@@ -470,12 +470,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             // version counts as up to date.
             if (updateInfo.Version > _applicationInfo.Version)
             {
-                LoggerService.Info("MID.ENTRYP", string.Format("New client version available! Latest version: {0}.", updateInfo.Version), "535010");
+                LoggerService.Info(Constants.LogCategory.EntryPoint, string.Format("New client version available! Latest version: {0}.", updateInfo.Version), Constants.LogId.EntryPoint.ClientUpdateAvailable);
                 _nativeSendEvent.UpdateInfoChanged(updateInfo);
             }
             else
             {
-                LoggerService.Info("MID.ENTRYP", string.Format("Client version is up to date! Latest version: {0}.", updateInfo.Version), "535011");
+                LoggerService.Info(Constants.LogCategory.EntryPoint, string.Format("Client version is up to date! Latest version: {0}.", updateInfo.Version), Constants.LogId.EntryPoint.ClientUpdateNotRequired);
             }
         }
 
@@ -490,7 +490,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             _nativeSendEvent.UserProfileInfoChanged(userProfileInfo);
             // The profile is forwarded even when null; only the log line needs the account.
             if (userProfileInfo?.UserAccount != null)
-                LoggerService.Debug("MID.ENTRYP", string.Format("User Profile Info updated: [username: {0}]", userProfileInfo.UserAccount.Username));
+                LoggerService.Debug(Constants.LogCategory.EntryPoint, string.Format("User Profile Info updated: [username: {0}]", userProfileInfo.UserAccount.Username));
         }
 
         /// <summary>

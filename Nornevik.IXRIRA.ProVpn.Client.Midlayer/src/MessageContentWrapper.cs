@@ -57,7 +57,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
 		    }
             catch (Exception exception)
 		    {
-                LoggerService.Fatal("MID.ENTRYP", $"Unable to get resource message content for id: {messageId}", "535050");
+                LoggerService.Fatal(Constants.LogCategory.EntryPoint, $"Unable to get resource message content for id: {messageId}", Constants.LogId.EntryPoint.ResourceGetException);
 
                 // "throw exception" resets the stack trace to this method.
                 throw exception;

@@ -149,7 +149,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
 
                 _connectTaskCompletionSource?.TrySetResult(e.IsSuccess);
             }
-            else if (e.ErrorLogId == "VPN.OVPN.100002")
+            else if (e.ErrorLogId == MessageIds.AuthFailed)
 			{
 				LogInterClientCommsInfo($"OpenVpnClient::Connect; Vpn Authentication Exception: {e.ErrorLogId}");
 

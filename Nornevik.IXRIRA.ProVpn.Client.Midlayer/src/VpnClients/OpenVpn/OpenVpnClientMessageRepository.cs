@@ -33,12 +33,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
 					// Create a message content dictionary with all the available message contents to be used by the OpenVpnClient.
 					_messageContents = new Dictionary<string, MessageContent>
 					{
-						["VPN.OVPN.100001"] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_ConnectionFailed_Title, text: OpenVpnMessages.OSX_OpenVpn_ConnectionFailed_Text, information: OpenVpnMessages.OSX_OpenVpn_ConnectionFailed_Info, helpUri: osxOpenVpnHelpUri),
-						["VPN.OVPN.100002"] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_AuthFailed_Title, text: OpenVpnMessages.OSX_OpenVpn_AuthFailed_Text, information: OpenVpnMessages.OSX_OpenVpn_AuthFailed_Info, helpUri: null),
-						["VPN.OVPN.100003"] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_ConfigurationError_Title, text: OpenVpnMessages.OSX_OpenVpn_ConfigurationError_Text, information: null, helpUri: osxOpenVpnHelpUri),
-						["VPN.OVPN.100004"] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_ServerNoResponse_Title, text: OpenVpnMessages.OSX_OpenVpn_ServerNoResponse_Text, information: null, helpUri: osxOpenVpnHelpUri),
-						["VPN.OVPN.100005"] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_PostAuthError_Title, text: OpenVpnMessages.OSX_OpenVpn_PostAuthError_Text, information: null, helpUri: null),
-						["VPN.OVPN.100006"] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_PrematureTermination_Title, text: OpenVpnMessages.OSX_OpenVpn_PrematureTermination_Text, information: OpenVpnMessages.OSX_OpenVpn_PrematureTermination_Info, helpUri: osxOpenVpnHelpUri)
+						[MessageIds.ConnectionFailed] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_ConnectionFailed_Title, text: OpenVpnMessages.OSX_OpenVpn_ConnectionFailed_Text, information: OpenVpnMessages.OSX_OpenVpn_ConnectionFailed_Info, helpUri: osxOpenVpnHelpUri),
+						[MessageIds.AuthFailed] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_AuthFailed_Title, text: OpenVpnMessages.OSX_OpenVpn_AuthFailed_Text, information: OpenVpnMessages.OSX_OpenVpn_AuthFailed_Info, helpUri: null),
+						[MessageIds.ConfigurationError] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_ConfigurationError_Title, text: OpenVpnMessages.OSX_OpenVpn_ConfigurationError_Text, information: null, helpUri: osxOpenVpnHelpUri),
+						[MessageIds.ServerNoResponse] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_ServerNoResponse_Title, text: OpenVpnMessages.OSX_OpenVpn_ServerNoResponse_Text, information: null, helpUri: osxOpenVpnHelpUri),
+						[MessageIds.PostAuthError] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_PostAuthError_Title, text: OpenVpnMessages.OSX_OpenVpn_PostAuthError_Text, information: null, helpUri: null),
+						[MessageIds.PrematureTermination] = new MessageContent(title: OpenVpnMessages.OSX_OpenVpn_PrematureTermination_Title, text: OpenVpnMessages.OSX_OpenVpn_PrematureTermination_Text, information: OpenVpnMessages.OSX_OpenVpn_PrematureTermination_Info, helpUri: osxOpenVpnHelpUri)
 					};
 				}
 
@@ -55,12 +55,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
 					// Create a log dictionary with all the logs to be used by the OpenVpnClient.
 					_messageLogs = new Dictionary<string, LogEntry>
 					{
-						{ "VPN.OVPN.100001", CreateLogEntry("VPN.OVPN.100001", OpenVpnLogs.ConnectionFailed_Log, Severity.Error) },
-						{ "VPN.OVPN.100002", CreateLogEntry("VPN.OVPN.100002", OpenVpnLogs.AuthFailed_Log, Severity.Error) },
-						{ "VPN.OVPN.100003", CreateLogEntry("VPN.OVPN.100003", OpenVpnLogs.ConfigurationError_Log, Severity.Error) },
-						{ "VPN.OVPN.100004", CreateLogEntry("VPN.OVPN.100004", OpenVpnLogs.ServerNoResponse_Log, Severity.Error) },
-						{ "VPN.OVPN.100005", CreateLogEntry("VPN.OVPN.100005", OpenVpnLogs.PostAuthError_Log, Severity.Error) },
-						{ "VPN.OVPN.100006", CreateLogEntry("VPN.OVPN.100006", OpenVpnLogs.PrematureTermination_Log, Severity.Error) }
+						{ MessageIds.ConnectionFailed, CreateLogEntry(MessageIds.ConnectionFailed, OpenVpnLogs.ConnectionFailed_Log, Severity.Error) },
+						{ MessageIds.AuthFailed, CreateLogEntry(MessageIds.AuthFailed, OpenVpnLogs.AuthFailed_Log, Severity.Error) },
+						{ MessageIds.ConfigurationError, CreateLogEntry(MessageIds.ConfigurationError, OpenVpnLogs.ConfigurationError_Log, Severity.Error) },
+						{ MessageIds.ServerNoResponse, CreateLogEntry(MessageIds.ServerNoResponse, OpenVpnLogs.ServerNoResponse_Log, Severity.Error) },
+						{ MessageIds.PostAuthError, CreateLogEntry(MessageIds.PostAuthError, OpenVpnLogs.PostAuthError_Log, Severity.Error) },
+						{ MessageIds.PrematureTermination, CreateLogEntry(MessageIds.PrematureTermination, OpenVpnLogs.PrematureTermination_Log, Severity.Error) }
 					};
 				}
 

@@ -55,7 +55,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             {
                 // Throws if read before InitiateConnect has stored the parameters, or if the
                 // dictionary has no "username" entry.
-                return (string)_parameters["username"];
+                return (string)_parameters[Parameters.Username];
             }
         }
 
@@ -63,7 +63,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
         {
             get
             {
-                return (string)_parameters["password"];
+                return (string)_parameters[Parameters.Password];
             }
         }
 
@@ -139,7 +139,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             _parameters = parameters;
 
             LogInterClientCommsInfo("OpenVpnClientProcessManager => Native::Connect.");
-            _interopSendVpn.Connect(this, vpnEndpoint, (string)parameters["transportProtocol"], (string)parameters["configuration"]);
+            _interopSendVpn.Connect(this, vpnEndpoint, (string)parameters[Parameters.Protocol], (string)parameters[Parameters.Configuration]);
         }
 
         public void InitiateConnectCancel()
@@ -189,16 +189,16 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
                 case VpnClientCondition.ConnectionFailed:
                     if (ConnectingCompleted != null)
                     {
-                        ConnectingCompleted(this, new ConnectingCompletedEventArgs("VPN.OVPN.100001"));
+                        ConnectingCompleted(this, new ConnectingCompletedEventArgs(MessageIds.ConnectionFailed));
                     }
                     break;
                 case VpnClientCondition.Disconnected:
                     _vpnState = VpnState.Disconnected;
                     if (ConnectingCompleted != null)
                     {
-                        // 100005 means a peer connection was started before the drop. 100006 means
-                        // the drop came before any peer connection.
-                        ConnectingCompleted(this, new ConnectingCompletedEventArgs(_hasInitiatedPeerConnection ? "VPN.OVPN.100005" : "VPN.OVPN.100006"));
+                        // PostAuthError means a peer connection was started before the drop;
+                        // PrematureTermination means the drop came before any peer connection.
+                        ConnectingCompleted(this, new ConnectingCompletedEventArgs(_hasInitiatedPeerConnection ? MessageIds.PostAuthError : MessageIds.PrematureTermination));
                     }
                     break;
                 case VpnClientCondition.Connected:
@@ -214,13 +214,13 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
                 case VpnClientCondition.AuthFailed:
                     if (ConnectingCompleted != null)
                     {
-                        ConnectingCompleted(this, new ConnectingCompletedEventArgs("VPN.OVPN.100002"));
+                        ConnectingCompleted(this, new ConnectingCompletedEventArgs(MessageIds.AuthFailed));
                     }
                     break;
                 case VpnClientCondition.ConfigurationError:
                     if (ConnectingCompleted != null)
                     {
-                        ConnectingCompleted(this, new ConnectingCompletedEventArgs("VPN.OVPN.100003"));
+                        ConnectingCompleted(this, new ConnectingCompletedEventArgs(MessageIds.ConfigurationError));
                     }
                     break;
                 // A timeout during connecting is ignored. The outcome is decided by a later

@@ -15,10 +15,10 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Tests
     /// </summary>
     internal class RecordingInterop : LineRecorder, IInteropProvider, IInteropGet, IInteropSendEvent, IInteropSendMessage, IInteropSendState
     {
-        public IInteropGet nativeGet => this;
-        public IInteropSendEvent nativeSendEvent => this;
-        public IInteropSendMessage nativeSendMessage => this;
-        public IInteropSendState nativeSendState => this;
+        public IInteropGet NativeGet => this;
+        public IInteropSendEvent NativeSendEvent => this;
+        public IInteropSendMessage NativeSendMessage => this;
+        public IInteropSendState NativeSendState => this;
 
         public string BundleInfo(string key) => key == "CFBundleShortVersionString" ? "3.1.0" : key == "CFBundleName" ? "IXRIRA! Pro VPN" : null;
         public string[] ProcessInfoArguments() => new string[0];

@@ -64,7 +64,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
                 throw new ArgumentNullException("interopProvider");
             // Stored before the hook is attached so a crash during the remaining construction can
             // still be reported to the native side.
-            _nativeSendEvent = interopProvider.nativeSendEvent;
+            _nativeSendEvent = interopProvider.NativeSendEvent;
 
             // Any unhandled exception in the process terminates the engine and forwards the
             // innermost error to the interface.
@@ -79,13 +79,13 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
                 throw new ArgumentNullException("options");
 
             // Logger setup.
-            LoggerService.LoggerSet(interopProvider.nativeSendMessage);
+            LoggerService.LoggerSet(interopProvider.NativeSendMessage);
 
             // UIApplicationInfo.
-            var applicationInfo = new ApplicationInfo(interopProvider.nativeGet);
+            var applicationInfo = new ApplicationInfo(interopProvider.NativeGet);
 
             // Environment info.
-            var environmentInfo = new EnvironmentInfo(interopProvider.nativeGet);
+            var environmentInfo = new EnvironmentInfo(interopProvider.NativeGet);
 
             // Network status provider.
             var networkStatus = new NetworkStatus();
@@ -105,7 +105,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
                             new VpnClientFactoryDiscoverer(),
                             settingsProvider,
                             new Dispatcher(),
-                            new ClientMessageService(interopProvider.nativeSendMessage, x => MessageService.MessageContentGet(x)),
+                            new ClientMessageService(interopProvider.NativeSendMessage, x => MessageService.MessageContentGet(x)),
                             applicationInfo,
                             environmentInfo,
                             networkStatus,
@@ -149,7 +149,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             _networkStatus = networkStatus;
 
             // Created last; it subscribes to the engine's state notifiers in its own constructor.
-            _transitionEventsManager = new TransitionEventsManager(clientEngine, interopProvider.nativeSendState);
+            _transitionEventsManager = new TransitionEventsManager(clientEngine, interopProvider.NativeSendState);
         }
 
         /// <summary>

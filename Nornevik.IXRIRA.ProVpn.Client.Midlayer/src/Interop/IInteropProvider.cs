@@ -7,13 +7,13 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
     {
         #region Properties
 
-        IInteropGet nativeGet { get; }
+        IInteropGet NativeGet { get; }
 
-        IInteropSendEvent nativeSendEvent { get; }
+        IInteropSendEvent NativeSendEvent { get; }
 
-        IInteropSendMessage nativeSendMessage { get; }
+        IInteropSendMessage NativeSendMessage { get; }
 
-        IInteropSendState nativeSendState { get; }
+        IInteropSendState NativeSendState { get; }
 
         #endregion
     }

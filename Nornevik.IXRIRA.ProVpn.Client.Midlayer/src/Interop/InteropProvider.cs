@@ -39,13 +39,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
 
         #endregion
 
-        /// <summary>
-        /// The lower-case property names match IInteropProvider and must stay as they are to
-        /// implement it.
-        /// </summary>
-        public IInteropGet nativeGet { get { return _nativeGet; } }
-        public IInteropSendEvent nativeSendEvent { get { return _nativeSendEvent; } }
-        public IInteropSendMessage nativeSendMessage { get { return _nativeSendMessage; } }
-        public IInteropSendState nativeSendState { get { return _nativeSendState; } }
+        public IInteropGet NativeGet { get { return _nativeGet; } }
+        public IInteropSendEvent NativeSendEvent { get { return _nativeSendEvent; } }
+        public IInteropSendMessage NativeSendMessage { get { return _nativeSendMessage; } }
+        public IInteropSendState NativeSendState { get { return _nativeSendState; } }
     }
 }

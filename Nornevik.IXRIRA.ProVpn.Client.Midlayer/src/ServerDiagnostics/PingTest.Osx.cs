@@ -172,9 +172,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.ServerDiagnostics
                     var match = _rttRegex.Match(line);
                     if (!match.Success) continue;
 
-                    var round = match.Groups[RttKey].Value;
-                    var round2 = double.Parse(round, CultureInfo.InvariantCulture);
-                    times.Add(TimeSpanHelper.FromPreciseMilliseconds(round2));
+                    var milliseconds = double.Parse(match.Groups[RttKey].Value, CultureInfo.InvariantCulture);
+                    times.Add(TimeSpanHelper.FromPreciseMilliseconds(milliseconds));
                 } while (line != null);
             }
 

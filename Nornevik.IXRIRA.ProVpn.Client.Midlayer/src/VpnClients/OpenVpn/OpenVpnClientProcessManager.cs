@@ -179,9 +179,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
 
         #region Internal Methods
 
-        private void HandleConnectingCondition(VpnClientCondition state)
+        private void HandleConnectingCondition(VpnClientCondition condition)
         {
-            switch (state)
+            switch (condition)
             {
                 // Failure codes here leave the state as Connecting. Only a later Disconnected
                 // condition returns it to Disconnected, so one attempt can raise
@@ -230,9 +230,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             }
         }
 
-        private void HandleCancellingCondition(VpnClientCondition state)
+        private void HandleCancellingCondition(VpnClientCondition condition)
         {
-            switch (state)
+            switch (condition)
             {
                 // A failure or timeout while cancelling does not end the cancel. Disconnect is
                 // sent again until a Disconnected condition arrives.
@@ -251,9 +251,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             }
         }
 
-        private void HandleConnectedCondition(VpnClientCondition state)
+        private void HandleConnectedCondition(VpnClientCondition condition)
         {
-            switch (state)
+            switch (condition)
             {
                 case VpnClientCondition.Disconnected:
                     _vpnState = VpnState.Disconnected;
@@ -275,9 +275,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
             }
         }
 
-        private void HandleDisconnectingCondition(VpnClientCondition state)
+        private void HandleDisconnectingCondition(VpnClientCondition condition)
         {
-            switch (state)
+            switch (condition)
             {
                 // The disconnect request is sent again, the same way as while cancelling.
                 case VpnClientCondition.ConnectionFailed:

@@ -6,7 +6,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
     /// <summary>
     /// Implementation of <see cref="IDispatcher"/> interface.
     /// </summary>
-    public class Dispatcher : Nornevik.Util.IDispatcher
+    public class Dispatcher : IDispatcher
     {
         void IDispatcher.Invoke(Action action)
         {

@@ -304,9 +304,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
             MidlayerTaskFactory.StartNew(
                 () =>
                     {
-                        var selectedServerId = serverId;
-                        _clientEngine.ServerService.ServerSelectedId = selectedServerId;
-                        return selectedServerId;
+                        _clientEngine.ServerService.ServerSelectedId = serverId;
                     })
                 .Wait();
         }

@@ -50,7 +50,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer
         }
 
         /// <summary>
-        /// Native (and by extension Xaml's) stateflags are sufficient to enter all states except <see cref="UIState.StateCancelling"/>,
+        /// Native (and by extension Xaml's) stateflags are sufficient to enter all states except <see cref="IInteropSendState.StateCancelling"/>,
         /// which has to be entered manually on top of what's established in
         /// <see cref="SubscribeTransitionsToNativeSend"/>.
         /// </summary>

@@ -20,7 +20,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
 
 		public string ResourcePath(string fileName, string subPath)
 		{
-			return NativeGet.ResourcePath(@fileName, @subPath);
+			return NativeGet.ResourcePath(fileName, subPath);
 		}
 
 		public string UserLibraryPath()

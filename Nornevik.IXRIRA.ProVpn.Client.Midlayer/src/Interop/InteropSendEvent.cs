@@ -15,17 +15,17 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
 	{
 		public void EngineUnhandledException(string message, string stackTrace)
 		{
-			NativeSendEvent.EngineUnhandledException(@message, @stackTrace);
+			NativeSendEvent.EngineUnhandledException(message, stackTrace);
 		}
 
 		public void UpdateInfoChanged(UpdateInfo updateInfo)
 		{
-			NativeSendEvent.UpdateInfoChanged(@updateInfo);
+			NativeSendEvent.UpdateInfoChanged(updateInfo);
 		}
 
 		public void UserProfileInfoChanged(UserProfileInfo profileInfo)
 		{
-			NativeSendEvent.UserProfileInfoChanged(@profileInfo);
+			NativeSendEvent.UserProfileInfoChanged(profileInfo);
 		}
 
 		public void EngineClearedUsername()
@@ -40,17 +40,17 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
 
 		public void BillingInfoChanged(BillingInfo billingInfo)
 		{
-			NativeSendEvent.BillingInfoChanged(@billingInfo);
+			NativeSendEvent.BillingInfoChanged(billingInfo);
 		}
 
 		public void OriginalIpInfoChanged(IpInfo ipInfo)
 		{
-			NativeSendEvent.OriginalIpInfoChanged(@ipInfo);
+			NativeSendEvent.OriginalIpInfoChanged(ipInfo);
 		}
 
 		public void VpnIpInfoChanged(IpInfo ipInfo)
 		{
-			NativeSendEvent.VpnIpInfoChanged(@ipInfo);
+			NativeSendEvent.VpnIpInfoChanged(ipInfo);
 		}
 
 		public void ServersChanged()
@@ -60,12 +60,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
 
 		public void SelectedServerChanged(ServerAggregate server)
 		{
-			NativeSendEvent.SelectedServerChanged(@server);
+			NativeSendEvent.SelectedServerChanged(server);
 		}
 
 		public void PreferredServerChanged(ServerAggregationInfo serverInfo)
 		{
-			NativeSendEvent.PreferredServerChanged(@serverInfo);
+			NativeSendEvent.PreferredServerChanged(serverInfo);
 		}
 
 		/// <summary>
@@ -73,7 +73,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
 		/// </summary>
 		public void FavouriteServersChanged(ServerAggregate[] favouriteServers)
 		{
-			NativeSendEvent.FavouriteServersChanged(@favouriteServers);
+			NativeSendEvent.FavouriteServersChanged(favouriteServers);
 		}
     }
 }

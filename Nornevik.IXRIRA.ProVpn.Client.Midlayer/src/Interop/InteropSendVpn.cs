@@ -12,7 +12,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.Interop
 	{
 		public void Connect(IVpnClientProcessInterop client, IVpnEndPoint vpnEndpoint, string protocol, string configuration)
 		{
-			NativeSendVpn.Connect(@client, @vpnEndpoint, @protocol, @configuration);
+			NativeSendVpn.Connect(client, vpnEndpoint, protocol, configuration);
 		}
 
 		public void CancelConnecting()

@@ -75,7 +75,6 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.ServerDiagnostics
         {
             if (serverIpAddress == null) throw Error.ArgumentNull(nameof(serverIpAddress));
 
-            PingTestResult result;
             // Random 0–299 ms delay before starting. Cancellation during the delay throws before
             // ping runs.
             await Task.Delay(StartTaskDelayNext(), cancellationToken);
@@ -124,8 +123,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.ServerDiagnostics
                 }
             }, cancellationToken);
 
-            result = new PingTestResult(pingResult.RoundTripTimes.ToArray());
-            return result;
+            return new PingTestResult(pingResult.RoundTripTimes.ToArray());
         }
 
         #region Private Methods

@@ -47,7 +47,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
 
         public event EventHandler<DisconnectingCompletedEventArgs> DisconnectingCompleted;
 
-        public event EventHandler<Nornevik.IXRIRA.ProVpn.Client.VpnClient.ConnectionInterruptedEventArgs> ConnectionInterrupted;
+        public event EventHandler<ConnectionInterruptedEventArgs> ConnectionInterrupted;
 
         public string Username
         {
@@ -83,8 +83,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
                     // Trimming first stops a trailing newline from producing an empty log line. A
                     // multi-line reason is logged as one event per line.
                     reason = reason.TrimEnd();
-                    string[] split = reason.Split('\n');
-                    foreach (var item in split)
+                    foreach (var item in reason.Split('\n'))
                     {
                         if (VpnLog != null)
                         {
@@ -259,7 +258,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
                     _vpnState = VpnState.Disconnected;
                     if (ConnectionInterrupted != null)
                     {
-                        ConnectionInterrupted(this, new Nornevik.IXRIRA.ProVpn.Client.VpnClient.ConnectionInterruptedEventArgs(false));
+                        ConnectionInterrupted(this, new ConnectionInterruptedEventArgs(false));
                     }
                     break;
                 // These report an interruption but keep the state Connected. Only Disconnected
@@ -269,7 +268,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Midlayer.VpnClients.OpenVpn
                 case VpnClientCondition.Timeout:
                     if (ConnectionInterrupted != null)
                     {
-                        ConnectionInterrupted(this, new Nornevik.IXRIRA.ProVpn.Client.VpnClient.ConnectionInterruptedEventArgs(false));
+                        ConnectionInterrupted(this, new ConnectionInterruptedEventArgs(false));
                     }
                     break;
             }

@@ -3,98 +3,101 @@ using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.Args;
 using Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.Events;
 using Nornevik.Ixrira.Vpn.Client.Messages;
 using System;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine
 {
     /// <summary>
-    /// Typed base for states: checks the args type on Enter and gives each visit its own
-    /// cancellation source.
+    /// Non-generic base so the machine and events can work with any state. Each EventHandle
+    /// overload throws unless a state overrides it.
     /// </summary>
-    abstract class StateMachineState<TStateArgs> : StateMachineState where TStateArgs : StateMachineStateArgs
+    abstract class StateMachineState : IStateTransitionNotifier
     {
-        CancellationTokenSource _cancellationTokenSource = null;
+        public event EventHandler Entered;
 
-        protected TStateArgs Args
+        protected void OnEntered(EventArgs args)
         {
-            get;
-            private set;
+            Entered?.Invoke(this, args);
         }
 
-        /// <summary>
-        /// Created lazily, so states that never ask for it need no source; Exit cancels and
-        /// discards it so each visit starts fresh.
-        /// </summary>
-        protected CancellationTokenSource CancellationTokenSource
-        {
-            get
-            {
-                if (_cancellationTokenSource == null)
-                {
-                    _cancellationTokenSource = new CancellationTokenSource();
-                }
+        public event EventHandler Exited;
 
-                return _cancellationTokenSource;
-            }
+        protected void OnExited(EventArgs args)
+        {
+            Exited?.Invoke(this, args);
+        }
+
+        public event EventHandler<StateMachineEventRequestedEventArgs> StateMachineEventRequested;
+
+        /// <summary>
+        /// Public so state code can ask the machine to handle an event; the machine only listens on
+        /// ConnectedState and DisconnectedState.
+        /// </summary>
+        public void OnStateMachineEventRequestedEvent(StateMachineEventRequestedEventArgs args)
+        {
+            StateMachineEventRequested?.Invoke(this, args);
+        }
+
+        public abstract Task<StateMachineStateTransition> Enter(StateMachineStateArgs args);
+
+        public abstract void Exit();
+
+        protected IManagerProvider ManagerProvider
+        {
+            get;
         }
 
         protected StateMachineState(IManagerProvider managerProvider)
-            : base(managerProvider)
         {
+            if (managerProvider == null)
+            {
+                throw new ArgumentNullException("managerProvider");
+            }
+
+            ManagerProvider = managerProvider;
+        }
+
+        public virtual Task<StateMachineStateTransition> EventHandle(AuthenticationRequestedEvent @event)
+        {
+            throw EventNotSupportedExceptionCreate(@event);
+        }
+
+        public virtual Task<StateMachineStateTransition> EventHandle(NotifyingExitRequestedEvent @event)
+        {
+            throw EventNotSupportedExceptionCreate(@event);
+        }
+
+        public virtual Task<StateMachineStateTransition> EventHandle(ConnectRequestedEvent @event) 
+        {
+            throw EventNotSupportedExceptionCreate(@event);
+        }
+
+        public virtual Task<StateMachineStateTransition> EventHandle(DisconnectRequestedEvent @event)
+        {
+            throw EventNotSupportedExceptionCreate(@event);
+        }
+
+        public virtual Task<StateMachineStateTransition> EventHandle(RetryRequestedEvent @event)
+        {
+            throw EventNotSupportedExceptionCreate(@event);
+        }
+
+        public virtual Task<StateMachineStateTransition> EventHandle(CancelRequestedEvent @event)
+        {
+            throw EventNotSupportedExceptionCreate(@event);
+        }
+
+        public virtual Task<StateMachineStateTransition> EventHandle(LogoutRequestedEvent @event)
+        {
+            throw EventNotSupportedExceptionCreate(@event);
         }
 
         /// <summary>
-        /// Sealed so every state runs the same steps in the same order: check args, store them,
-        /// log, raise Entered, then OnEnter.
+        /// Passes runtime type names, so the message names the concrete state and event.
         /// </summary>
-        public sealed override async Task<StateMachineStateTransition> Enter(StateMachineStateArgs args)
+        private Exception EventNotSupportedExceptionCreate(StateMachineEvent @event)
         {
-            if (args == null)
-            {
-                throw new ArgumentNullException("args");
-            }
-
-            var argsOfT = args as TStateArgs;
-
-            // Catches a transition whose args type does not match this state, for example
-            // different args given to ConnectingState.
-            if (argsOfT == null)
-            {
-                throw new ArgumentException(String.Format("Passed instance is not type of {0}.", typeof(TStateArgs).Name));
-            }
-
-            Args = argsOfT;
-
-            var typeName = GetType().Name;
-
-            MessageService.Log("ENG.SM.000001", typeName);
-
-            OnEntered(EventArgs.Empty);
-
-            return await OnEnter();
+            return new EventNotSupportedException(GetType().Name, @event.GetType().Name);
         }
-
-        /// <summary>
-        /// Order: cancel first so work from OnEnter sees the token cancelled while OnExit runs;
-        /// dispose and clear args last, after Exited handlers have run.
-        /// </summary>
-        public sealed override void Exit()
-        {
-            var typeName = GetType().Name;
-            _cancellationTokenSource?.Cancel();
-            OnExit();
-            MessageService.Log("ENG.SM.000002", typeName);
-            OnExited(EventArgs.Empty);
-            _cancellationTokenSource?.Dispose();
-            _cancellationTokenSource = null;
-            Args = default(TStateArgs);
-        }
-
-        protected abstract Task<StateMachineStateTransition> OnEnter();
-
-        protected abstract void OnExit();
     }
-
-
 }

@@ -25,11 +25,11 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.Extensions
 				repeat = false;
 				foreach (var group in groups)
 				{
-					var a = group.Skip(count).FirstOrDefault();
-					if (a != null)
+					var server = group.Skip(count).FirstOrDefault();
+					if (server != null)
 					{
 						repeat = true;
-						yield return a;
+						yield return server;
 					}
 				}
 				count++;

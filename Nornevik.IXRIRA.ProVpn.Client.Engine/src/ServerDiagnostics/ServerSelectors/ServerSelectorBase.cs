@@ -54,16 +54,16 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.ServerSelectors
 				await Task.WhenAll(
 					testServers.Select(async server =>
 					{
-						var pingTask = await server.PingTestTry(pingTest, cancellationToken);
+						var pingTestResult = await server.PingTestTry(pingTest, cancellationToken);
 						lock (resultsLock)
 						{
-							if (pingTask.IsSuccess)
+							if (pingTestResult.IsSuccess)
 							{
-								results.Add(server, pingTask.Result);
+								results.Add(server, pingTestResult.Result);
 							}
 							else
 							{
-								exceptions.Add(pingTask.Exception);
+								exceptions.Add(pingTestResult.Exception);
 							}
 						}
 					})

@@ -73,14 +73,13 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
             }
             catch (Exception ex) when (ex.IsTypeOfOrContains<VpnClientException>())
             {
-                // Despite its name, this variable holds any VpnClientException; IsRecoverable
-                // chooses between the two disconnect reasons.
-                var authFailedException = ex.CastOrInnerGet<VpnClientException>();
+                // IsRecoverable chooses between the two disconnect reasons.
+                var vpnClientException = ex.CastOrInnerGet<VpnClientException>();
                 
-                MessageService.Log(authFailedException);
-                _messageService.ConnectingStateErrorShow(authFailedException.MessageId);
+                MessageService.Log(vpnClientException);
+                _messageService.ConnectingStateErrorShow(vpnClientException.MessageId);
 
-                stateTransition = new DisconnectingStateTransition(new DisconnectingStateArgs(authFailedException.IsRecoverable ? DisconnectReason.ConnectingFailed_Recoverable : DisconnectReason.ConnectingFailed_Nonrecoverable));
+                stateTransition = new DisconnectingStateTransition(new DisconnectingStateArgs(vpnClientException.IsRecoverable ? DisconnectReason.ConnectingFailed_Recoverable : DisconnectReason.ConnectingFailed_Nonrecoverable));
             }
             catch (OperationCanceledException)
             {

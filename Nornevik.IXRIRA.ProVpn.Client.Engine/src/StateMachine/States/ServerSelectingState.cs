@@ -48,7 +48,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
             _ = ManagerProvider.DiagnosticsManager;
             var serverManager = ManagerProvider.ServerManager;
 
-            StateMachineStateTransition stateTransist;
+            StateMachineStateTransition stateTransition;
 
             try
             {
@@ -60,16 +60,16 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
 
                 // Runs only after both fetches finish, because selection needs the original IP
                 // info and the current server load.
-                stateTransist = await ServerPreferredConfigureAsync(CancellationTokenSource.Token);
+                stateTransition = await ServerPreferredConfigureAsync(CancellationTokenSource.Token);
             }
             catch (OperationCanceledException)
             {
                 // A user cancel ends quietly: nothing is logged and no error is shown.
-                stateTransist = new DisconnectedStateTransition(new DisconnectedStateArgs());
+                stateTransition = new DisconnectedStateTransition(new DisconnectedStateArgs());
             }
             catch (Exception ex) when (ex is ServerSelectorException || ex is DataLoaderException)
             {
-                stateTransist = new DisconnectedStateTransition(new DisconnectedStateArgs());
+                stateTransition = new DisconnectedStateTransition(new DisconnectedStateArgs());
                 // Uses the same message ID as the unknown-location case in
                 // ServerPreferredConfigureAsync.
                 var messageId = "ENG.HMC.000001";
@@ -77,7 +77,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
                 _messageService.ServerSelectingStateErrorShow(messageId);
             }
 
-            return stateTransist;
+            return stateTransition;
         }
 
         /// <summary>
@@ -102,8 +102,6 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.StateMachine.States
 
         private async Task<StateMachineStateTransition> ServerPreferredConfigureAsync(System.Threading.CancellationToken cancellationToken)
         {
-            var serverManager = ManagerProvider.ServerManager;
-
             // The original location can still be null here, because IpInfoOriginalFetchTryAsync
             // may fail without throwing.
             if (IsIpInfoOriginalKnown())

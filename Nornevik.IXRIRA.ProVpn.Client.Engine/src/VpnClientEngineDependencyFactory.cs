@@ -43,9 +43,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
                 throw Error.ArgumentNull(nameof(vpnClientFactoryDiscoverer));
             if (settingsProvider == null)
                 throw Error.ArgumentNull(nameof(settingsProvider));
-            // The cast to object forces a reference comparison, so any equality operator on the
-            // dispatcher type cannot change the null check.
-            if ((object)dispatcher == null)
+            if (dispatcher == null)
                 throw Error.ArgumentNull(nameof(dispatcher));
             if (messageService == null)
                 throw Error.ArgumentNull(nameof(messageService));

@@ -68,12 +68,11 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.ServerSelectorS
                 .Where(x => x.CountryCode != Options.OriginalCountryCode &&
                             (x.LoadPercentage <= loadThreshold || x.LoadPercentage == null) && x.SuitableForAnticensorship)
                 .OrderBy(a => a.DistanceInKm)
-                .Select(a => a)
                 .GroupBy(grp => grp.DistanceInKm)
                 .OrderBy(grp => grp.Key)
                 .SelectSequentially()
                 .OrderByDescending(a => a.LoadPercentage.HasValue)
-                .Take(6)
+                .Take(testServersMaxCount)
                 .ToArray();
             return serversUnderMaximumDistance;
         }        

@@ -68,12 +68,11 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.ServerSelectorS
            .OrderBy(a => a.LoadPercentage == null ? 1 : a.LoadPercentage.Value)
            .Where(t => t.LoadPercentage == null || t.LoadPercentage <= loadThreshold)
            .OrderBy(a => a.DistanceInKm)
-           .Select(a => a)
            .GroupBy(grp => grp.DistanceInKm)
            .OrderBy(grp => grp.Key)
            .SelectSequentially()
            .OrderByDescending(a => a.LoadPercentage.HasValue)
-           .Take(6)
+           .Take(testServersMaxCount)
            .ToArray();
             return servers;
         }

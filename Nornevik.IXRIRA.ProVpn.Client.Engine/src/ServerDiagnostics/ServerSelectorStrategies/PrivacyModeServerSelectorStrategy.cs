@@ -75,7 +75,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.ServerSelectorS
 			              .OrderBy(grp => grp.Key)
 			              .SelectSequentially()
 			              .OrderByDescending(a => a.LoadPercentage != null)
-			              .Take(6)
+			              .Take(testServersMaxCount)
 			              .ToArray();
 		}
 

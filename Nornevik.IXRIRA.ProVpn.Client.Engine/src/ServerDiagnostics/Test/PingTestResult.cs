@@ -33,8 +33,8 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.Test
 		public override string ToString()
 		{
 			var roundTripTimesString = string.Join(", ", RoundTripTimes.Select(x => x.TotalMilliseconds));
-			var averageString = RoundTripTimeAverage.TotalMilliseconds;
-			return $"{roundTripTimesString} ; {averageString} ms";
+			var averageMilliseconds = RoundTripTimeAverage.TotalMilliseconds;
+			return $"{roundTripTimesString} ; {averageMilliseconds} ms";
 		}
 
 		public override bool Equals(object obj)
@@ -60,9 +60,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.Test
 				return timeSpans.Single();
 			}
 
-			const int conversionFactor = 10 * 1000;
-
-			return TimeSpan.FromTicks((long) (timeSpans.Average(x => x.TotalMilliseconds) * conversionFactor));
+			return TimeSpan.FromTicks((long) (timeSpans.Average(x => x.TotalMilliseconds) * TimeSpan.TicksPerMillisecond));
 		}
 	}
 }

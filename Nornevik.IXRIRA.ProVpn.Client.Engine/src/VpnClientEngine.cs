@@ -102,10 +102,9 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
         /// </summary>
         public void LoadingRetry()
         {
-            var args = new RetryRequestedEvent();
             // Retry and cancel are queued as events on the state machine; the call does not wait
             // for them to be handled.
-            _stateMachine.EventHandleAsync(args);
+            _stateMachine.EventHandleAsync(new RetryRequestedEvent());
         }
 
         /// <summary>
@@ -113,8 +112,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
         /// </summary>
         public void LoadingCancel()
         {
-            var args = new CancelRequestedEvent();
-            _stateMachine.EventHandleAsync(args);
+            _stateMachine.EventHandleAsync(new CancelRequestedEvent());
         }
 
         /// <summary>

@@ -124,14 +124,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine
 
         public IConnectionStatusProvider ConnectionStatusProviderGet()
         {
-            // The namespace is written out to pick the data access interface in case another
-            // IConnectionStatusProvider is in scope.
-            return _unityContainer.Resolve<DataAccess.IConnectionStatusProvider>();
+            return _unityContainer.Resolve<IConnectionStatusProvider>();
         }
 
         public IStateMachine StateMachineGet()
         {
-            return _unityContainer.Resolve<StateMachine.IStateMachine>();
+            return _unityContainer.Resolve<IStateMachine>();
         }
 
         /// <summary>

@@ -1,5 +1,3 @@
-using System;
-using System.Globalization;
 using Nornevik.Util;
 using Nornevik.Util.Geo;
 
@@ -9,17 +7,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Entities
     {
         public static GeoCoordinates ExtractGeoCoordinates(this IpInfo ipInfo)
         {
-            // A fixed invariant-style format is used so that no current-culture separator can
-            // affect the conversion.
-            var doubleCoordinateInfo = new NumberFormatInfo {
-                NumberDecimalSeparator = ".",
-                NumberGroupSeparator = ",",
-                NumberGroupSizes = new[] { 3 }
-            };
-
-            return new GeoCoordinates(
-                Convert.ToDouble(ipInfo.Latitude, doubleCoordinateInfo),
-                Convert.ToDouble(ipInfo.Longitude, doubleCoordinateInfo));
+            return new GeoCoordinates(ipInfo.Latitude, ipInfo.Longitude);
         }
     }
 }

@@ -100,16 +100,12 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Services
                 throw new ArgumentNullException("password");
             }
 
-            var @event = new AuthenticationRequestedEvent(userName, password);
-
-            _stateMachine.EventHandleAsync(@event);
+            _stateMachine.EventHandleAsync(new AuthenticationRequestedEvent(userName, password));
         }
 
         public void AuthenticatingRetry()
         {
-            var @event = new RetryRequestedEvent();
-
-            _stateMachine.EventHandleAsync(@event);
+            _stateMachine.EventHandleAsync(new RetryRequestedEvent());
         }
 
         /// <summary>
@@ -118,9 +114,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Services
         /// </summary>
         public void AuthenticatingCancel()
         {
-            var @event = new CancelRequestedEvent();
-
-            _stateMachine.EventHandleAsync(@event);
+            _stateMachine.EventHandleAsync(new CancelRequestedEvent());
         }
 
         /// <summary>
@@ -143,9 +137,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.Services
         /// </summary>
         public void Logout()
         {
-            var @event = new LogoutRequestedEvent(LogoutReason.UserRequestedLogout);
-
-            _stateMachine.EventHandleAsync(@event);
+            _stateMachine.EventHandleAsync(new LogoutRequestedEvent(LogoutReason.UserRequestedLogout));
         }
 
         /// <summary>

@@ -39,9 +39,7 @@ namespace Nornevik.IXRIRA.ProVpn.Client.Engine.ServerDiagnostics.Extensions
 				exception = e;
 			}
 
-			var taskResult = new TaskResult<PingTestResult>(result, exception == null, exception);
-
-			return taskResult;
+			return new TaskResult<PingTestResult>(result, exception == null, exception);
 		}
 
 		public static void LogServersUnderTest(this Server[] servers)
